@@ -1,0 +1,22 @@
+using UnityEngine.SceneManagement;
+using UnityEngine;
+
+/// <summary>
+/// Scene loading by name for UI buttons.
+/// </summary>
+public class LevelManager : MonoBehaviour
+{
+    // Loads new level/scene
+    public void LoadLevel(string name)
+    {
+        SceneManager.LoadScene(name);
+    }
+
+    /// <summary>
+    /// Currently does nothing when called.
+    /// </summary>
+    public void QuitRequest()
+    {
+        
+    }
+}

@@ -13,10 +13,10 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Currently does nothing when called.
+    /// Quits the game.
     /// </summary>
     public void QuitRequest()
     {
-        
+        Application.Quit();
     }
 }

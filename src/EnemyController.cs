@@ -56,9 +56,8 @@ public class EnemyController : MonoBehaviour
         // gives a y velocity of -1.44.
         rigidBody.velocity = new Vector2(0, (-speed * speedReducer) * Time.deltaTime);
         transform.Rotate(shapeRotate1 * Time.deltaTime, shapeRotate2 * Time.deltaTime, shapeRotate3 * Time.deltaTime);
-        // Checked every physics step, so the damage call can repeat until the destroy takes
-        // effect.
-        if (GetComponent<Transform>().position.y <= 0f)
+        // Checked every physics step; IsInvoking keeps it to one damage call for a missed enemy.
+        if (GetComponent<Transform>().position.y <= 0f && !IsInvoking("DestroyEnemy"))
         {
             Invoke("DestroyEnemy", 0);
         }

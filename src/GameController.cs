@@ -116,6 +116,7 @@ public class GameController : MonoBehaviour
     {
         mousePositionStart = Input.mousePosition;
         mouseTimeStart = Time.time;
+        mouseSwipeDistx = 0;
     }
 
     void OnMouseDrag()
@@ -200,22 +201,21 @@ public class GameController : MonoBehaviour
         if (colorState == 1 && bulletStopper == false)
         {
             lowCapProj.GetComponent<AudioSource>().pitch = Random.Range(1f, 3f);
-            Instantiate(lowCapProj, worldPos, lowCalProjRotation);
-            // Colour is written to the prefab's shared material after spawning, so it also changes
-            // every projectile that shares that material.
-            lowCapProj.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = Color.red;
+            GameObject shot = Instantiate(lowCapProj, worldPos, lowCalProjRotation);
+            // Colour goes to the new shot's own material, so shots already flying keep theirs.
+            shot.GetComponentInChildren<MeshRenderer>().material.color = Color.red;
         }
         else if (colorState == 2 && bulletStopper == false)
         {
             lowCapProj.GetComponent<AudioSource>().pitch = Random.Range(1f, 3f);
-            Instantiate(lowCapProj, worldPos, lowCalProjRotation);
-            lowCapProj.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = Color.green;
+            GameObject shot = Instantiate(lowCapProj, worldPos, lowCalProjRotation);
+            shot.GetComponentInChildren<MeshRenderer>().material.color = Color.green;
         }
         else if (colorState == 3 && bulletStopper == false)
         {
             lowCapProj.GetComponent<AudioSource>().pitch = Random.Range(1f, 3f);
-            Instantiate(lowCapProj, worldPos, lowCalProjRotation);
-            lowCapProj.GetComponentInChildren<MeshRenderer>().sharedMaterial.color = Color.blue;
+            GameObject shot = Instantiate(lowCapProj, worldPos, lowCalProjRotation);
+            shot.GetComponentInChildren<MeshRenderer>().material.color = Color.blue;
         }
         
         // bulletStopper is only ever cleared here, so every shot condition passes.

@@ -78,6 +78,11 @@ public class GameTests
         Assert.Equal(3, game.colorState);
         Assert.Equal(new Vector3(5.684f, -0.26f, 0), GameObject.Find("Arrow 1").transform.position);
         Assert.Empty(Shots());
+        // A one-frame click: no drag.
+        game.gameObject.SendMessage("OnMouseDown");
+        game.gameObject.SendMessage("OnMouseUp");
+        Assert.Equal(3, game.colorState);
+        Assert.Single(Shots());
     }
 
     [Fact]
@@ -89,6 +94,10 @@ public class GameTests
         Assert.Equal(6.5f, shot.transform.position.x, 3);
         Assert.Equal(2f, shot.transform.position.y, 3);
         Assert.Equal(Color.green, shot.GetComponent<MeshRenderer>().sharedMaterial.color);
+        Scenes.Drag(100, 400, 500, 0);
+        Scenes.Drag(650, 650, 200, 0);
+        Assert.Equal(Color.green, shot.GetComponent<MeshRenderer>().sharedMaterial.color);
+        Assert.Equal(Color.blue, Shots().Last().GetComponent<MeshRenderer>().sharedMaterial.color);
     }
 
     [Fact]
@@ -101,6 +110,8 @@ public class GameTests
         var health = FindObjectOfType<Slider>();
         health.value = 90;
         enemy.transform.position = new Vector3(enemy.transform.position.x, 0, 0);
+        // Two physics steps in one frame.
+        enemy.gameObject.SendMessage("FixedUpdate");
         Engine.Frame();
         Assert.Equal(95, health.value);
         Assert.Empty(FindObjectsOfType<EnemyController>());
@@ -146,6 +157,10 @@ public class GameTests
         Assert.Equal("200", Text("Score"));
         Assert.Equal(200, PlayerPrefs.GetInt("Myscore"));
         Assert.Equal(200, PlayerPrefs.GetInt("Highscore"));
+        PlayerPrefs.SetInt("Highscore", 500);
+        keeper.Score(100);
+        Assert.Equal(300, PlayerPrefs.GetInt("Myscore"));
+        Assert.Equal(500, PlayerPrefs.GetInt("Highscore"));
     }
 
     [Fact]
@@ -221,15 +236,5 @@ public class GameTests
         Assert.False(enemy.GetComponent<Collider>().isTrigger);
         Assert.False(shot.GetComponent<Collider>().isTrigger);
         Assert.Equal(100, shot.speed);
-    }
-
-    [Fact]
-    public void LowerScoreLeavesTheHighscore()
-    {
-        Load("Game");
-        PlayerPrefs.SetInt("Highscore", 500);
-        GameObject.Find("Score").GetComponent<ScoreKeeper>().Score(100);
-        Assert.Equal(100, PlayerPrefs.GetInt("Myscore"));
-        Assert.Equal(500, PlayerPrefs.GetInt("Highscore"));
     }
 }

@@ -99,6 +99,8 @@ public class MonoBehaviour : Component
 
     public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
 
+    public bool IsInvoking(string methodName) => Engine.invokes.Any(c => c.target == this && c.method == methodName);
+
     /// <summary>
     /// Calls the method after time seconds, then every repeatRate seconds if that is above 0.
     /// </summary>

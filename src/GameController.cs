@@ -13,14 +13,14 @@ public class GameController : MonoBehaviour
     public GameObject[] enemyObjects;
 
     // variables associated with quaternions and other 3D functionality
-    Quaternion highCalProjRotation;
-    Quaternion lowCalProjRotation;
+    Quaternion highCapProjRotation;
+    Quaternion lowCapProjRotation;
     Quaternion spawnRotation;
     public Vector3 spawnValues;
     Vector3 worldPos;
 
     // calls mouse positions to fire objects at that position
-    private Vector3 weirdTriplet;
+    private Vector3 screenPoint;
 
     // Allows finger to shift color of the gun
     private Vector3 mousePositionStart;
@@ -82,7 +82,7 @@ public class GameController : MonoBehaviour
         arrow1 = GameObject.Find("Arrow 1");
         levelText = GameObject.Find("LevelText").GetComponent<Text>();
 
-        lowCalProjRotation = Quaternion.AngleAxis(90, Vector3.zero);
+        lowCapProjRotation = Quaternion.AngleAxis(90, Vector3.zero);
         // set the gun at the default state
         colorState = 2;
         shapeState = 2;
@@ -201,20 +201,20 @@ public class GameController : MonoBehaviour
         if (colorState == 1 && bulletStopper == false)
         {
             lowCapProj.GetComponent<AudioSource>().pitch = Random.Range(1f, 3f);
-            GameObject shot = Instantiate(lowCapProj, worldPos, lowCalProjRotation);
+            GameObject shot = Instantiate(lowCapProj, worldPos, lowCapProjRotation);
             // Colour goes to the new shot's own material, so shots already flying keep theirs.
             shot.GetComponentInChildren<MeshRenderer>().material.color = Color.red;
         }
         else if (colorState == 2 && bulletStopper == false)
         {
             lowCapProj.GetComponent<AudioSource>().pitch = Random.Range(1f, 3f);
-            GameObject shot = Instantiate(lowCapProj, worldPos, lowCalProjRotation);
+            GameObject shot = Instantiate(lowCapProj, worldPos, lowCapProjRotation);
             shot.GetComponentInChildren<MeshRenderer>().material.color = Color.green;
         }
         else if (colorState == 3 && bulletStopper == false)
         {
             lowCapProj.GetComponent<AudioSource>().pitch = Random.Range(1f, 3f);
-            GameObject shot = Instantiate(lowCapProj, worldPos, lowCalProjRotation);
+            GameObject shot = Instantiate(lowCapProj, worldPos, lowCapProjRotation);
             shot.GetComponentInChildren<MeshRenderer>().material.color = Color.blue;
         }
         
@@ -250,7 +250,7 @@ public class GameController : MonoBehaviour
         // Depth 10 puts the converted point 10 world units in front of the camera.
         distanceFromCamera = 10;
 
-        weirdTriplet = new Vector3(mouseX, mouseY, distanceFromCamera);
-        worldPos = (myCamera.ScreenToWorldPoint(weirdTriplet));
+        screenPoint = new Vector3(mouseX, mouseY, distanceFromCamera);
+        worldPos = myCamera.ScreenToWorldPoint(screenPoint);
     }
 }

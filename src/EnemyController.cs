@@ -11,7 +11,7 @@ public class EnemyController : MonoBehaviour
     float shapeRotate1;
     float shapeRotate2;
     float shapeRotate3;
-    float speedReducer;
+    float levelSpeed;
 
     private Slider healthSlider;
 
@@ -24,7 +24,7 @@ public class EnemyController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        speedReducer = nextLevel;
+        levelSpeed = nextLevel;
         healthSlider = FindObjectOfType<Slider>();
         rigidBody = GetComponent<Rigidbody>();
         speed = Random.Range(50f, 80f);
@@ -32,16 +32,16 @@ public class EnemyController : MonoBehaviour
         shapeRotate2 = Random.Range(-400f, 400f);
         shapeRotate3 = Random.Range(-400f, 400f); 
 
-        // Upper bound is exclusive, so numeric is 1, 2 or 3.
-        int numeric = Random.Range(1, 4);
-        if (numeric == 1)
+        // Upper bound is exclusive, so colorRoll is 1, 2 or 3.
+        int colorRoll = Random.Range(1, 4);
+        if (colorRoll == 1)
         {
             shapeColor = Color.green;
-        } else if (numeric == 2)
+        } else if (colorRoll == 2)
         {
             shapeColor = Color.red;
         }
-        else if (numeric == 3)
+        else if (colorRoll == 3)
         {
             shapeColor = Color.blue;
         }
@@ -54,7 +54,7 @@ public class EnemyController : MonoBehaviour
     {
         // Fall speed scales with the level factor given at spawn, e.g. 60 times 1.2 times 0.02
         // gives a y velocity of -1.44.
-        rigidBody.velocity = new Vector2(0, (-speed * speedReducer) * Time.deltaTime);
+        rigidBody.velocity = new Vector2(0, (-speed * levelSpeed) * Time.deltaTime);
         transform.Rotate(shapeRotate1 * Time.deltaTime, shapeRotate2 * Time.deltaTime, shapeRotate3 * Time.deltaTime);
         // Checked every physics step; IsInvoking keeps it to one damage call for a missed enemy.
         if (GetComponent<Transform>().position.y <= 0f && !IsInvoking("DestroyEnemy"))

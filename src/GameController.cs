@@ -65,10 +65,10 @@ public class GameController : MonoBehaviour
     // Text level
     Text levelText;
     /// <summary>
-    /// Level rises each time timeSinceLevelLoad passes timeSpent; changeLevel grows 0.1 per level,
+    /// Level rises each time timeSinceLevelLoad passes timeSpent; levelSpeed grows 0.1 per level,
     /// e.g. level 3 gives 1.2.
     /// </summary>
-    float timeSpent = 20f; float changeLevel = 1f; float levelNumber = 1f;
+    float timeSpent = 20f; float levelSpeed = 1f; float levelNumber = 1f;
     public float growthRate;
     float gameDuration;
 
@@ -101,7 +101,7 @@ public class GameController : MonoBehaviour
         if(gameDuration > timeSpent)
         {
             timeSpent += 20f;
-            changeLevel += 0.1f;
+            levelSpeed += 0.1f;
             levelNumber++;
             levelText.text = "Level " + levelNumber;
         }
@@ -233,7 +233,7 @@ public class GameController : MonoBehaviour
         enemyObjects[i].transform.localScale = new Vector3(spawnSize, spawnSize, spawnSize);
         // Values are written to the prefab before Instantiate so the new copy inherits this size
         // and level speed.
-        enemyObjects[i].GetComponent<EnemyController>().nextLevel = changeLevel;
+        enemyObjects[i].GetComponent<EnemyController>().nextLevel = levelSpeed;
         Instantiate(enemyObjects[i], spawnPosition, spawnRotation);
     }
 
